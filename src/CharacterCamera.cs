@@ -55,6 +55,9 @@ public class CharacterCamera : MonoBehaviour {
 
     public void SwitchState(CamState toState)
     {
+        camState = toState;
+        Transform point = toState == CamState.Cover ? CoverPoint : NormalPoint;
+        StartCoroutine(CameraAnimation(point.localPosition, point.localEulerAngles));
     }
 
     /// <summary>
