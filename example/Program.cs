@@ -14,7 +14,7 @@ for (int frame = 1; frame <= 1500 && player.Health > 0; frame++)
         player.transform.position = player.transform.position + Vector3.forward * 0.08f;
     }
     Host.Step(0.02f);
-    var state = $"player {player.playerState}, health {player.Health}; enemy alert circle {(enemy.AlertCircle.activeSelf ? "shown" : "hidden")}, alerted {enemy.Alerted}, locked on {enemy.animationCharacter.animator.GetBool("Lockon")}, firing {enemy.WeaponMeshes[0].GetComponent<WeaponModel>().MuzzleFlash.isPlaying}";
+    var state = $"player {player.playerState}, health {player.Health}; enemy alert circle {(enemy.AlertCircle.activeSelf ? "shown" : "hidden")}, alerted {enemy.Alerted}, locked on {enemy.animationCharacter.animator.GetBool("Lockon")}, has fired {enemy.WeaponMeshes[0].GetComponent<WeaponModel>().MuzzleFlash.isPlaying}";
     if (state != last)
     {
         Console.WriteLine($"t {Time.time:0.00}  player at {player.transform.position}, enemy at {enemy.transform.position}: {state}");

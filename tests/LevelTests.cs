@@ -100,7 +100,7 @@ public class LevelTests
     {
         var enemy = scene.enemy.transform;
         Run(0.9f);
-        Assert.Equal(pointAt(30), enemy.position);
+        Assert.Equal(PointAt(30), enemy.position);
         Run(2.6f);
         Assert.InRange(enemy.position.x, 4.5f, 5.5f);
         Assert.True(Vector3.Dot(enemy.TransformDirection(Vector3.forward), new Vector3(1, 0, 0)) > 0.99f);
@@ -112,7 +112,7 @@ public class LevelTests
         Assert.True(scene.enemy.animationCharacter.animator.GetFloat("Forward") > 0.9f);
     }
 
-    private static Vector3 pointAt(float z)
+    private static Vector3 PointAt(float z)
     {
         return new Vector3(0, 0, z);
     }
@@ -179,7 +179,7 @@ public class LevelTests
         pistol.Damage = 1;
         pistol.ClipSize = 1000;
         scene.player.Health = 1000;
-        scene.player.transform.position = pointAt(30 - distance);
+        scene.player.transform.position = PointAt(30 - distance);
         scene.player.playerState = state;
         scene.enemy.Alerted = true;
         setUp?.Invoke(scene);
@@ -203,7 +203,7 @@ public class LevelTests
         Assert.Equal(0, Hits(5, Player.PlayerState.Normal, s =>
         {
             var wall = new GameObject("Wall");
-            wall.transform.position = pointAt(27);
+            wall.transform.position = PointAt(27);
             wall.AddComponent<BoxCollider>();
         }));
         Assert.Equal(0, Hits(5, Player.PlayerState.Normal, s => s.enemy.gameObject.SendMessage("OnBecameInvisible")));
@@ -280,7 +280,7 @@ public class LevelTests
         hitbox.SetTarget(scene.enemy.transform);
         hitbox.UpdateTarget();
         Assert.Equal(Vector3.zero, rect.position);
-        scene.player.transform.position = pointAt(20);
+        scene.player.transform.position = PointAt(20);
         hitbox.UpdateTarget();
         Assert.Equal(Camera.main.WorldToScreenPoint(scene.enemy.transform.position), rect.position);
         Assert.Equal(400, rect.position.x);
