@@ -13,9 +13,7 @@ public class Scene
     public Character character;
     public Enemy enemy;
     public Room room;
-    public Waypoint pointA, pointB;
-    public Detection outerZone, innerZone;
-    public Cover cover;
+    public Waypoint pointB;
     public CharacterCamera cameraRig;
     public Database database;
     public MenuCharacter menuCharacter;
@@ -62,7 +60,7 @@ public class Scene
         cameraRig.CoverPoint = Make("CoverPoint", new Vector3(1, 1, -2)).transform;
         cameraRig.CoverPoint.rotation = Quaternion.Euler(10, 350, 0);
 
-        pointA = Make("PointA", new Vector3(0, 0, 30)).AddComponent<Waypoint>();
+        var pointA = Make("PointA", new Vector3(0, 0, 30)).AddComponent<Waypoint>();
         pointB = Make("PointB", new Vector3(10, 0, 30)).AddComponent<Waypoint>();
         pointA.WaitTime = pointB.WaitTime = 1;
         pointA.WaypointConnections.Add(pointB);
@@ -85,10 +83,11 @@ public class Scene
         level.currentRoom = room = Make("Room", Vector3.zero).AddComponent<Room>();
         room.Enemies.Add(enemy);
 
-        outerZone = Zone("OuterZone", new Vector3(40, 4, 30), false);
-        innerZone = Zone("InnerZone", new Vector3(30, 4, 12), true);
-        cover = Make("Cover", new Vector3(0, 0, 8)).AddComponent<Cover>();
-        Box(cover.gameObject, new Vector3(2, 2, 1), true);
+        Zone("OuterZone", new Vector3(40, 4, 30), false);
+        Zone("InnerZone", new Vector3(30, 4, 12), true);
+        var cover = Make("Cover", new Vector3(0, 0, 8));
+        cover.AddComponent<Cover>();
+        Box(cover, new Vector3(2, 2, 1), true);
 
         menu.menuCharacter = menuCharacter = Animated<MenuCharacter>(Make("MenuCharacter", Vector3.zero));
         dealer.weaponStats = panel = Make("WeaponStats", Vector3.zero).AddComponent<WeaponStats>();
@@ -144,12 +143,11 @@ public class Scene
     /// <summary>
     /// Both zones sit at z 20 and face -z, toward the player coming in.
     /// </summary>
-    private Detection Zone(string name, Vector3 size, bool inner)
+    private void Zone(string name, Vector3 size, bool inner)
     {
         var zone = Make(name, new Vector3(0, 0, 20)).AddComponent<Detection>();
         zone.isInnerCircle = inner;
         zone.transform.rotation = Quaternion.Euler(0, 180, 0);
         Box(zone.gameObject, size, true);
-        return zone;
     }
 }
