@@ -181,6 +181,8 @@ public class Enemy : MonoBehaviour
         if (_startPoint == null && toPoint == null) { return; }
 
         var startPoint = _startPoint == null ? toPoint : _startPoint;
+        // The enemy waits at startPoint, so Update goes on from it while the wait runs.
+        toPoint = startPoint;
 
         // Only the first call starts the timer; later calls just test it.
         if (!inWaitTime)

@@ -120,9 +120,15 @@ public class LevelTests
     [Fact]
     public void EnemyOnASpawnPathIsAlertedWhenThePathRunsOut()
     {
+        // Spawned on point A by SetData alone, with no toPoint, it waits out A's second first.
+        var spawn = scene.pointB.ReverseWaypointConnections[0];
         scene.enemy.OnSpawnPath = true;
+        scene.enemy.toPoint = null;
+        scene.enemy.SetData(spawn);
         scene.pointB.ReverseWaypointConnections.Clear();
-        Run(6.5f);
+        Run(0.9f);
+        Assert.Equal(PointAt(30), scene.enemy.transform.position);
+        Run(5.6f);
         Assert.False(scene.enemy.Alerted);
         Run(1);
         Assert.True(scene.enemy.Alerted);
