@@ -59,9 +59,9 @@ public class Character : MonoBehaviour
         animator.SetTrigger(trigger);
     }
 
-    public virtual void Lockon(bool bleh)
+    public virtual void Lockon(bool lockedOn)
     {
-        animator.SetBool("Lockon", bleh);
+        animator.SetBool("Lockon", lockedOn);
     }
 
     public virtual void JumpCover()

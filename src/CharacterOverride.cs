@@ -56,9 +56,9 @@ public class CharacterOverride : Character
         animator.SetTrigger(trigger);
     }
 
-    public override void Lockon(bool bleh)
+    public override void Lockon(bool lockedOn)
     {
-        animator.SetBool("Lockon", bleh);
+        animator.SetBool("Lockon", lockedOn);
     }
 
     public override void JumpCover()
