@@ -53,7 +53,7 @@ public class Character : MonoBehaviour
     public virtual void SetReload(float speed)
     {
         // This is 1/speed, so speed 2 gives 0.5; speed 0 gives infinity.
-        var reloadSpeed = 1f / speed * 1f;
+        var reloadSpeed = 1f / speed;
         animator.SetFloat("ReloadSpeed", reloadSpeed);
         var trigger = Animator.StringToHash("Reload");
         animator.SetTrigger(trigger);

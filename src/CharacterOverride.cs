@@ -50,7 +50,7 @@ public class CharacterOverride : Character
     public override void SetReload(float speed)
     {
         // This is 1/speed, so speed 4 gives 0.25; speed 0 gives infinity.
-        var reloadSpeed = 1f / speed * 1f;
+        var reloadSpeed = 1f / speed;
         animator.SetFloat("ReloadSpeed", reloadSpeed);
         var trigger = Animator.StringToHash("Reload");
         animator.SetTrigger(trigger);
