@@ -114,13 +114,13 @@ public class Enemy : MonoBehaviour
         if (Dead || !GameManager.instance.GameStarted) { return; }
         if (Alerted)
         {
-            // dist stays squared for the range test against 35² = 1225; FireLogic receives the
-            // plain distance, since hitChance works in units.
-            var dist = (transform.position - player.transform.position).sqrMagnitude;
-            firing = dist < maxHitDistance * maxHitDistance ? true : false;
+            // sqrDist is tested against 35² = 1225; FireLogic receives the plain distance, since
+            // hitChance works in units.
+            var sqrDist = (transform.position - player.transform.position).sqrMagnitude;
+            firing = sqrDist < maxHitDistance * maxHitDistance ? true : false;
             if (visible)
             {
-                FireLogic(Mathf.Sqrt(dist));
+                FireLogic(Mathf.Sqrt(sqrDist));
             }
             if (firing)
             {

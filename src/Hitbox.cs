@@ -27,14 +27,14 @@ public class Hitbox : MonoBehaviour {
         if (target == null)
             return;
 
-        float distance = (GameManager.instance.player.transform.position - target.position).sqrMagnitude;
-        if (distance > falloff * falloff)
+        float sqrDistance = (GameManager.instance.player.transform.position - target.position).sqrMagnitude;
+        if (sqrDistance > falloff * falloff)
             return;
 
         // Moves the UI rect to the target's screen position using the main camera.
         Vector3 pos = Camera.main.WorldToScreenPoint(target.position);
         thisRect.position = pos;
-        Debug.Log(distance);
+        Debug.Log(sqrDistance);
         Debug.Log(diff);
     }
 
