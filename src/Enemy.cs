@@ -140,8 +140,7 @@ public class Enemy : MonoBehaviour
             // it has settled.
             if (animationCharacter.animator.GetFloat("Forward") > 0.01f)
             {
-                var set = new Vector3(0, 0, 0);
-                animationCharacter.SetWalking(set);
+                animationCharacter.SetWalking(Vector3.zero);
             }
         }
     }
@@ -156,8 +155,7 @@ public class Enemy : MonoBehaviour
         var fracJourney = distCovered / journeyLength;
         transform.position = Vector3.Lerp(startPos, endPos, fracJourney);
 
-        var walking = new Vector3(0,0,1);
-        animationCharacter.SetWalking(walking);
+        animationCharacter.SetWalking(Vector3.forward);
 
         // exit walk logic 
         if ((transform.position - endPos).sqrMagnitude < 0.1f * 0.1f)
@@ -321,8 +319,7 @@ public class Enemy : MonoBehaviour
     {
         Alerted = true;
         AlertCircle.SetActive(false);
-        var set = new Vector3(0, 0, 0);
-        animationCharacter.SetWalking(set);
+        animationCharacter.SetWalking(Vector3.zero);
     }
 
     public void GetDamage(float damage)
