@@ -117,7 +117,7 @@ public class Enemy : MonoBehaviour
             // sqrDist is tested against 35² = 1225; FireLogic receives the plain distance, since
             // hitChance works in units.
             var sqrDist = (transform.position - player.transform.position).sqrMagnitude;
-            firing = sqrDist < maxHitDistance * maxHitDistance ? true : false;
+            firing = sqrDist < maxHitDistance * maxHitDistance;
             if (visible)
             {
                 FireLogic(Mathf.Sqrt(sqrDist));
@@ -240,11 +240,9 @@ public class Enemy : MonoBehaviour
         if (firing && currentClip >= myWeapon.AmmoPerShot)
         {
             RaycastHit hit;
-            var        ray          = new Ray(transform.position, GameManager.instance.player.transform.position - transform.position);
             var        layer        = LockOnLayers | IgnoreLayers;
             var        playerOffset = player.transform.position - transform.position;
-            var        temp         = Physics.Raycast(transform.position, playerOffset, out hit, Mathf.Infinity, layer);
-            if (temp)
+            if (Physics.Raycast(transform.position, playerOffset, out hit, Mathf.Infinity, layer))
             {
                 // A first hit on the Default layer counts as blocked sight.
                 if (hit.transform.gameObject.layer == LayerGround)
@@ -263,8 +261,7 @@ public class Enemy : MonoBehaviour
                         curSound.volume = vol;
                         curSound.Play();
                     }
-                    var hitSuccess = hitChance(dist);
-                    if (hitSuccess)
+                    if (hitChance(dist))
                     {
                         GameManager.instance.player.GetDamage(myWeapon.Damage, transform);
                     }
@@ -302,8 +299,7 @@ public class Enemy : MonoBehaviour
         // makes t 40, halved when firing from cover.
         t *= GameManager.instance.player.playerState == Player.PlayerState.FiringInCover ? 0.5f : 1;
         // The roll is 0–99, so a t of 99 or more always hits.
-        var temp = Random.Range(0, 100) <= t ? true : false;
-        return temp;
+        return Random.Range(0, 100) <= t;
     }
 
     public void Reload()
