@@ -77,16 +77,16 @@ public class CharacterCamera : MonoBehaviour {
         Vector3 startRot = thisCamera.localEulerAngles;
         Vector3 endRot = toRot;
 
-        float speed = 0.2f;
+        float duration = 0.2f;
 
         // The loop ends when the camera is within 0.1 units of the target (0.01 compared as a
         // squared distance).
         while ((thisCamera.localPosition - endPos).sqrMagnitude > .01f)
         {
-            thisCamera.localPosition = Vector3.Lerp(startPos, endPos, Mathf.Sin(elapsedTime / speed * Mathf.PI * 0.5f));
-            float angleX = Mathf.LerpAngle(startRot.x, endRot.x, Mathf.Sin(elapsedTime / speed * Mathf.PI * 0.5f));
-            float angleY = Mathf.LerpAngle(startRot.y, endRot.y, Mathf.Sin(elapsedTime / speed * Mathf.PI * 0.5f));
-            float angleZ = Mathf.LerpAngle(startRot.z, endRot.z, Mathf.Sin(elapsedTime / speed * Mathf.PI * 0.5f));
+            thisCamera.localPosition = Vector3.Lerp(startPos, endPos, Mathf.Sin(elapsedTime / duration * Mathf.PI * 0.5f));
+            float angleX = Mathf.LerpAngle(startRot.x, endRot.x, Mathf.Sin(elapsedTime / duration * Mathf.PI * 0.5f));
+            float angleY = Mathf.LerpAngle(startRot.y, endRot.y, Mathf.Sin(elapsedTime / duration * Mathf.PI * 0.5f));
+            float angleZ = Mathf.LerpAngle(startRot.z, endRot.z, Mathf.Sin(elapsedTime / duration * Mathf.PI * 0.5f));
             thisCamera.localEulerAngles = new Vector3(angleX, angleY, angleZ);
             elapsedTime += Time.deltaTime;
             yield return new WaitForEndOfFrame();
