@@ -81,8 +81,6 @@ public class WeaponStats : MonoBehaviour {
 
         if (weapon.Unlocked)
         {
-            Weapon strongestWeapon = Database.instance.Weapons[Database.instance.Weapons.Count-1];
-
             // Each slider's range matches the 0..4 upgrade levels, so the value can be set
             // straight from the level.
             DamageFill.maxValue = 4;
