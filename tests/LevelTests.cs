@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Jobs 1 to 11 on the example's scene, stepped in frames of 0.02 seconds.
+/// The level on the example's scene, stepped in frames of 0.02 seconds.
 /// </summary>
 public class LevelTests
 {

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 to 15 through the shop panel's own methods, as its buttons call them. The scene's slot
+/// The shop through the panel's own methods, as its buttons call them. The scene's slot
 /// shows the Rifle (not owned, level 3, 12,500 soft or 120 hard); the Pistol is owned.
 /// </summary>
 public class ShopTests
